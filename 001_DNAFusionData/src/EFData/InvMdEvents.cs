@@ -1,0 +1,10 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace DNAFusionData.EFData
+{
+	public class InvMdEvents
+	{
+		[Key]
+		public int EventID { get; set; }
+	}
+}
