@@ -1,0 +1,37 @@
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    [Collection("Fixed ports")]
+    public class InvMdServiceTests
+    {
+        [Fact]
+        public async Task AlarmsFromTheReceiverReachTheDriverAndMalformedLinesAreSkipped()
+        {
+            var service = new InvMdService.InvMdService();
+            var driver = Ports.Listen(3560);
+            try
+            {
+                Assert.True(await service.Start());
+                using (var receiver = new TcpClient("127.0.0.1", 3561))
+                {
+                    receiver.GetStream().Write(Encoding.ASCII.GetBytes("P1,Lobby\nno location\nP2,Hall\n"));
+                }
+
+                foreach (var expected in new[] { "P1 Lobby", "P2 Hall" })
+                {
+                    var dnaEvent = Ports.EventOf(Ports.Receive(driver));
+                    Assert.Equal(expected, dnaEvent["ID"].InnerText + " " + dnaEvent["HardwareDescription"].InnerText);
+                }
+            }
+            finally
+            {
+                driver.Stop();
+                await service.Stop();
+            }
+        }
+    }
+}
