@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using SmartInspect;
@@ -11,7 +12,7 @@ namespace BackEnd.Tests
         [Fact]
         public void EachCallRaisesItsEventAndReachesTheLogFile()
         {
-            var raised = new List<string>();
+            var raised = new ConcurrentBag<string>();
             LogMessageHandler onMessage = (s, e) => raised.Add("message:" + e.Message);
             LogMessageHandler onError = (s, e) => raised.Add("error:" + e.Message);
             LogExceptionHandler onException = (s, e) => raised.Add("exception:" + e.Title + ":" + e.Ex.Message);
@@ -32,7 +33,7 @@ namespace BackEnd.Tests
                 SiLogger.OnLogException -= onException;
             }
 
-            Assert.Subset(new HashSet<string> { "message:si-message", "message:si-warning", "error:si-error", "exception:si-title:si-exception" }, new HashSet<string>(raised));
+            Assert.Superset(new HashSet<string> { "message:si-message", "message:si-warning", "error:si-error", "exception:si-title:si-exception" }, new HashSet<string>(raised));
             var log = File.ReadAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments),
                 "Fairbrook Controls LLC\\InvMd\\Log Files", "InvMd.sil"));
             foreach (var entry in new[] { "Message [InvMd] si-message", "Warning [InvMd] si-warning", "Error [InvMd] si-error", "Error [InvMd] si-title", "si-exception" })
