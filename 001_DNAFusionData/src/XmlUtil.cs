@@ -54,8 +54,8 @@ namespace DNAFusionData
 		public static XmlText AddSubElement(XmlDocument xmlDoc, XmlNode parentNode, string name, DateTime value)
 		{
 			// Converted to local time first, and written month-first with a 24-hour clock, for
-			// example 03/07/2024 14:05:09. The invariant culture is not passed.
-			return AddSubElement(xmlDoc, parentNode, name, value.ToLocalTime().ToString("MM/dd/yyyy HH:mm:ss"));
+			// example 03/07/2024 14:05:09, whatever the current culture's separators.
+			return AddSubElement(xmlDoc, parentNode, name, value.ToLocalTime().ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
 		}
 
 		public static XmlText AddSubElement(XmlDocument xmlDoc, XmlNode parentNode, string name, bool value)

@@ -12,8 +12,8 @@ namespace InvMdService
                 x.Service<InvMdService>(s =>
                 {
                     s.ConstructUsing(name => new InvMdService());
-                    s.WhenStarted(async tc => await tc.Start());
-                    s.WhenStopped(async tc => await tc.Stop());
+                    s.WhenStarted(tc => tc.Start().GetAwaiter().GetResult());
+                    s.WhenStopped(tc => tc.Stop().GetAwaiter().GetResult());
                 });
                 // On install, the service asks for the account to run under instead of using a
                 // built-in account.

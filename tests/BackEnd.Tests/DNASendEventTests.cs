@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -15,14 +16,15 @@ namespace BackEnd.Tests
         [Fact]
         public void ToXmlDocumentHoldsTheSetFieldsAndLeavesOutEmptyOnes()
         {
-            var doc = new DNASendEvent
+            var dnaEvent = new DNASendEvent
             {
                 EventDateTime = new DateTime(2024, 3, 7, 14, 5, 9, DateTimeKind.Local),
                 UniqueID = "P1",
                 HardwareDescription = "Lobby",
                 FirstName = "",
                 CameraID = -1
-            }.ToXmlDocument();
+            };
+            var doc = dnaEvent.ToXmlDocument();
 
             var node = doc.SelectSingleNode("/DNAEvents/DNAEvent");
             Assert.Equal("03/07/2024 14:05:09|P1|Lobby|15|0",
@@ -30,6 +32,17 @@ namespace BackEnd.Tests
             Assert.Null(node["FirstName"]);
             Assert.Null(node["CameraID"]);
             Assert.Null(node["LastName"]);
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
+            try
+            {
+                Assert.Equal("03/07/2024 14:05:09", dnaEvent.ToXmlDocument().SelectSingleNode("/DNAEvents/DNAEvent/EventTime").InnerText);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Xunit;
@@ -31,6 +32,22 @@ namespace BackEnd.Tests
             {
                 driver.Stop();
                 await service.Stop();
+            }
+        }
+
+        [Fact(Timeout = 10000)]
+        public async Task StartFailureEndsTheProgramInsteadOfRunning()
+        {
+            var receiverPort = Ports.Listen(3561);
+            try
+            {
+                var main = typeof(InvMdService.InvMdService).Assembly.EntryPoint;
+                var failure = await Assert.ThrowsAsync<TargetInvocationException>(() => Task.Run(() => main.Invoke(null, new object[] { new string[0] })));
+                Assert.IsType<SocketException>(failure.InnerException);
+            }
+            finally
+            {
+                receiverPort.Stop();
             }
         }
     }
