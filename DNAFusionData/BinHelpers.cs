@@ -105,7 +105,7 @@ namespace DNAFusionData
 
 		public static int Int16FromBuffer(byte[] buffer)
 		{
-			if (buffer.Length != (int) SIZE_INT16)
+			if (buffer.Length != SIZE_INT16)
 			{
 				throw new Exception("Invalid buffer size passed to BinHelpers.Int16FromBuffer");
 			}
@@ -132,7 +132,7 @@ namespace DNAFusionData
 
 		public static int Int32FromBigEndianBuffer(byte[] buffer)
 		{
-			if (buffer.Length != (int) SIZE_INT32)
+			if (buffer.Length != SIZE_INT32)
 			{
 				throw new Exception("Invalid buffer size passed to BinHelpers.Int32FromBuffer");
 			}
@@ -142,7 +142,7 @@ namespace DNAFusionData
 
 		public static long Int64FromBuffer(byte[] buffer)
 		{
-			if (buffer.Length != (int) SIZE_INT64)
+			if (buffer.Length != SIZE_INT64)
 			{
 				throw new Exception("Invalid buffer size passed to BinHelpers.Int64FromBuffer");
 			}
@@ -162,7 +162,7 @@ namespace DNAFusionData
 		/// </summary>
 		public static decimal CurrencyFromBuffer(byte[] buffer)
 		{
-			return Convert.ToDecimal(Int64FromBuffer(buffer)/(decimal) 10000);
+			return Int64FromBuffer(buffer)/(decimal) 10000;
 		}
 
 		public static string AnsiStringFromBuffer(byte[] buffer)
