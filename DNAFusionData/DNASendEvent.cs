@@ -1,6 +1,6 @@
 using System;
 using System.Xml;
-using global::DNAFusionData.Utils;
+using DNAFusionData.Utils;
 using Gurock.SmartInspect;
 using OpenOptions.Messaging;
 using OpenOptions.Messaging.Specification;
@@ -114,7 +114,7 @@ namespace DNAFusionData
 			try
 			{
 				SiAuto.Main.LogObject("eventData",eventData);
-				if (global::DNAFusionData.Utils.DNAFusion.IsDriverRunning())
+				if (DNAFusion.IsDriverRunning())
 				{
 					try
 					{
@@ -127,12 +127,12 @@ namespace DNAFusionData
 						return false;
 					}
 				}
-				if (global::DNAFusionData.Utils.DNAFusion.IsMsmqRunning())
+				if (DNAFusion.IsMsmqRunning())
 				{
 					try
 					{
-						IMessageQueue _uploadQueue = MessageQueueFactory.CreateOutbound("dnaFusion-event");
-						_uploadQueue.Send(eventData.ToXmlDocument());
+						IMessageQueue eventQueue = MessageQueueFactory.CreateOutbound("dnaFusion-event");
+						eventQueue.Send(eventData.ToXmlDocument());
 						return true;
 					}
 					catch (Exception e)

@@ -50,11 +50,11 @@ namespace DNAFusionData
 				Gurock.SmartInspect.SiAuto.Main.LogSourceStream(Gurock.SmartInspect.Level.Debug, "Send event data",
 				                                                eventBinary, Gurock.SmartInspect.SourceId.Xml);
 
-				var bufVar = eventBinary.ToArray();
+				var eventBuffer = eventBinary.ToArray();
 				// The length is the byte count of the saved XML, not its character count.
-				WriteUInt32(binary, (uint) bufVar.Length);
+				WriteUInt32(binary, (uint) eventBuffer.Length);
 
-				binary.Write(bufVar, bufVar.Length);
+				binary.Write(eventBuffer, eventBuffer.Length);
 			}
 			try
 			{
