@@ -55,8 +55,7 @@ namespace LorroRo
             }
 
             var args = Environment.GetCommandLineArgs().Skip(1);
-            var readerCmdArgsEnumerable = args as string[] ?? args.ToArray();
-            foreach (var arg in readerCmdArgsEnumerable)
+            foreach (var arg in args)
             {
                 // Matching is a case-insensitive prefix test, so "-d" would also match "-dn=x".
                 // The first match wins; an argument without "=" returns the whole argument, since
@@ -80,9 +79,9 @@ namespace LorroRo
                 cmdSwitch = $"-{cmdSwitch}";
             }
 
-            var readerCmdArgsEnumerable = Environment.GetCommandLineArgs().Skip(1);
+            var args = Environment.GetCommandLineArgs().Skip(1);
 
-            foreach (var arg in readerCmdArgsEnumerable)
+            foreach (var arg in args)
             {
                 // Same prefix rule as ExtractCmdLineParam, so "-so" is also found in "-sort".
                 if (arg.StartsWith(cmdSwitch, true, System.Globalization.CultureInfo.CurrentCulture))
